@@ -6,12 +6,14 @@ namespace Envelope
 	/// <summary>
 	/// The numeric values are stored in PlayerPrefs, so reordering these members changes how saved
 	/// statuses read back.
+	/// The order sets the values: LOCKED is 0 and INVALID is 3.
 	/// </summary>
 	public enum Status
 	{
-		INVALID,
 		LOCKED,
 		UNLOCKED,
+		READ,
+		INVALID,
 	}
 
 	public abstract class Envelope
@@ -25,8 +27,7 @@ namespace Envelope
 		private Status status = Status.INVALID;
 		public Status Status {
 			get {
-				// INVALID also means "not loaded yet". An unset key reads as 0, which is INVALID,
-				// so prefs are read again on every get until a status is stored.
+				// INVALID means "not loaded yet". An unset key reads as 0, which is LOCKED.
 				if (status == Status.INVALID) {
 					var key = GetStatusKey();
 					var n = PlayerPrefs.GetInt(key, 0);

@@ -1,5 +1,4 @@
 using UnityEngine.EventSystems;
-using Wrappers;
 
 namespace Mirror.Handlers
 {
