@@ -261,6 +261,7 @@ namespace UnityEngine
 
 		internal static void Activation(GameObject g, bool on)
 		{
+			if (loading) return;
 			Walk(g, true, o => {
 				foreach (var m in o.components.OfType<MonoBehaviour>().ToList())
 				{
@@ -335,7 +336,8 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		internal static void Frame()
+		/// <summary> Runs one frame; true when a scene was loaded at its end. </summary>
+		internal static bool Frame()
 		{
 			frame++;
 			Time.deltaTime = 1f / 30f;
@@ -346,11 +348,11 @@ namespace UnityEngine
 			foreach (var m in monos.Where(m => m.started && m.gameObject.activeInHierarchy)) Call(m, "Update");
 			RunCoroutines(false);
 			RunCoroutines(true);
-			ProcessPending();
 			Input.escapeUp = false;
+			return ProcessPending();
 		}
 
-		internal static void ProcessPending()
+		internal static bool ProcessPending()
 		{
 			while (destroyQueue.Count > 0)
 			{
@@ -365,12 +367,13 @@ namespace UnityEngine
 				}
 				else if (!ReferenceEquals(o, null)) o.destroyed = true;
 			}
-			if (pendingScene == null) return;
+			if (pendingScene == null) return false;
 			var scene = pendingScene;
 			pendingScene = null;
 			Console.WriteLine("scene: " + scene);
 			foreach (var r in roots.Where(r => !kept.Contains(r)).ToList()) DestroyNow(r);
 			BuildScene(scene);
+			return true;
 		}
 
 		internal static void BuildScene(string scene)

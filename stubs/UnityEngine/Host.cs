@@ -22,7 +22,8 @@ namespace UnityEngine
 		}
 
 		public static void LoadScene(string name) { Engine.BuildScene(name); }
-		public static void Frame() { Engine.Frame(); }
+		/// <summary> Runs one frame; true when a scene was loaded at its end, whose first frame is still to come. </summary>
+		public static bool Frame() { return Engine.Frame(); }
 		public static void Back() { Input.escapeUp = true; }
 		public static bool PressDialog(bool positive) { return Phone.Press(positive); }
 		public static bool AnswerPermission(bool allow) { return Phone.Answer(allow); }
