@@ -44,7 +44,15 @@ static class Game
 		return Run(prefs, "dialog yes; allow; " + commands, options);
 	}
 
-	/// <summary> The output from the first line that contains the marker on. </summary>
+	/// <summary> The output up to the first place of the marker. </summary>
+	public static string Before(this string output, string marker)
+	{
+		var at = output.IndexOf(marker, StringComparison.Ordinal);
+		Assert.True(at >= 0, "missing: " + marker);
+		return output.Substring(0, at);
+	}
+
+	/// <summary> The output from the first place of the marker on. </summary>
 	public static string After(this string output, string marker)
 	{
 		var at = output.IndexOf(marker, StringComparison.Ordinal);

@@ -125,15 +125,24 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
+		AudioClip current;
 		public bool loop;
 		public float volume = 1f;
 		public bool isPlaying { get; private set; }
 
+		/// <summary> A new clip stops what was playing, as on Unity. </summary>
+		public AudioClip clip
+		{
+			get { return current; }
+			set { if (current != value) isPlaying = false; current = value; }
+		}
+
+		/// <summary> Without a clip there is nothing to play. </summary>
 		public void Play()
 		{
+			if (!clip) return;
 			isPlaying = true;
-			Console.WriteLine("bgm: play " + (clip ? clip.name : ""));
+			Console.WriteLine("bgm: play " + clip.name);
 		}
 
 		public void Stop()
