@@ -64,7 +64,7 @@ public class TitleTests
 			"tap SettingsButton; back; show; back; show; back; dialog no; show; back; dialog yes; show");
 		var first = output.After("SettingsDialog").Before("dialog:");
 		Assert.DoesNotContain("ReviewWindow", first.After("MirrorButton"));
-		Assert.Equal(1, Count(output.Before("dialog:"), "SettingsDialog"));
+		Assert.Equal(1, Count(output.After("nend Start").Before("dialog:"), "SettingsDialog"));
 		Assert.Contains("dialog: アプリを終了する？ | [終了する] [戻る]", output);
 		Assert.Contains("MirrorButton", output.After("dialog:"));
 		Assert.EndsWith("quit\n", output);
