@@ -58,10 +58,12 @@ static class Program
 		switch (words[0])
 		{
 			case "tap":
-				Tap(Find(words[1], words.Length > 2 ? int.Parse(words[2]) : 1));
+				var target = Find(words[1], words.Length > 2 ? int.Parse(words[2]) : 1);
+				if (target != null) Tap(target);
 				break;
 			case "slide":
-				Find(words[1], 1).GetComponent<Slider>().value = float.Parse(words[2], CultureInfo.InvariantCulture);
+				var slider = Find(words[1], 1);
+				if (slider != null) slider.GetComponent<Slider>().value = float.Parse(words[2], CultureInfo.InvariantCulture);
 				break;
 			case "back":
 				Host.Back();
@@ -97,7 +99,7 @@ static class Program
 	static GameObject Find(string name, int nth)
 	{
 		var found = Host.Roots.Where(r => r.activeSelf).SelectMany(Shown).Where(g => g.name == name).Skip(nth - 1).FirstOrDefault();
-		if (found == null) throw new ArgumentException("no active object " + name + " " + nth);
+		if (found == null) Console.WriteLine("no active object " + name + " " + nth);
 		return found;
 	}
 

@@ -52,11 +52,11 @@ static class Game
 		return output.Substring(0, at);
 	}
 
-	/// <summary> The output from the first place of the marker on. </summary>
+	/// <summary> The output after the first place of the marker. </summary>
 	public static string After(this string output, string marker)
 	{
 		var at = output.IndexOf(marker, StringComparison.Ordinal);
 		Assert.True(at >= 0, "missing: " + marker);
-		return output.Substring(at);
+		return output.Substring(at + marker.Length);
 	}
 }

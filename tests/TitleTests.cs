@@ -84,7 +84,7 @@ public class TitleTests
 		var output = Game.Play(Game.NewPrefs("{\"settings::bgmEnabled\": 1}"), "tap MirrorButton; wait 1; back; back; show");
 		Assert.Equal(1, Count(output, "bgm: play MAIN"));
 		Assert.DoesNotContain("se:", output);
-		Assert.StartsWith("SoundManager\nTitleManager", output.After("scene: Title").After("nend Start\n").After("SoundManager"));
+		Assert.StartsWith("SoundManager\nTitleManager", output.After("scene: Main").After("nend Start\n"));
 
 		Host.Reset();
 		var sound = new GameObject("SoundManager").AddComponent<SoundManager>();

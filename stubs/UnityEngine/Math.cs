@@ -25,7 +25,7 @@ namespace UnityEngine
 		public static Vector3 back { get { return new Vector3(0, 0, -1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
 		public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
-		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###})", x, y, z); }
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###})", x + 0f, y + 0f, z + 0f); }
 	}
 
 	public struct Quaternion
@@ -50,7 +50,7 @@ namespace UnityEngine
 				a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
 		}
 
-		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", x, y, z, w); }
+		public override string ToString() { return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###}, {3:0.###})", x + 0f, y + 0f, z + 0f, w + 0f); }
 	}
 
 	public struct Rect
