@@ -114,9 +114,9 @@ public class EnvelopeManager : MonoBehaviour
 	private int UnsealLetter()
 	{
 		var revealed = GlobalConditions.RevealedAdvisers;
-		// A letter unlocks only if its status was never stored and its price is at most the
-		// revealed adviser count. For example, price 5 needs 5 advisers.
-		var target = letters.Where( a => a.Status == Envelope.Status.INVALID && a.Price <= revealed).First();
+		// A letter unlocks only if it is still LOCKED and its price is at most the revealed
+		// adviser count. For example, price 5 needs 5 advisers.
+		var target = letters.Where( a => a.Status == Envelope.Status.LOCKED && a.Price <= revealed).First();
 		target.Status = Envelope.Status.UNLOCKED;
 		GlobalConditions.UnreadLetters += 1;
 		return target.Id;

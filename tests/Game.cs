@@ -14,6 +14,8 @@ static class Game
 		return path;
 	}
 
+	public static Newtonsoft.Json.Linq.JObject Read(string prefs) { return Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(prefs)); }
+
 	/// <summary> Yesterday or another day, in the invariant format the game stores dates in. </summary>
 	public static string Date(int days) { return DateTime.Now.AddDays(days).ToString(System.Globalization.DateTimeFormatInfo.InvariantInfo); }
 
