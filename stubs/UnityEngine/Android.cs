@@ -33,8 +33,7 @@ namespace UnityEngine
 
 	public class AndroidJavaProxy
 	{
-		public readonly string javaInterfaceName;
-		public AndroidJavaProxy(string javaInterface) { javaInterfaceName = javaInterface; }
+		public AndroidJavaProxy(string javaInterface) { }
 
 		/// <summary> A Java call on the proxy reaches the C# method of that name. </summary>
 		public virtual AndroidJavaObject Invoke(string methodName, object[] args)

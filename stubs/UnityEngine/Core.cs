@@ -193,9 +193,8 @@ namespace UnityEngine
 		internal bool done;
 	}
 
-	public class YieldInstruction { }
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForEndOfFrame { }
+	public sealed class WaitForSeconds
 	{
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -330,7 +329,6 @@ namespace UnityEngine
 				if ((co.wait is WaitForEndOfFrame) != endOfFrame) continue;
 				if (!endOfFrame && co.steppedAt == frame) continue;
 				if (co.wait is WaitForSeconds && Time.time < co.resumeAt - 0.0001f) continue;
-				if (co.wait is Coroutine inner && !inner.done) continue;
 				Step(co);
 			}
 			coroutines.RemoveAll(c => c.done);
