@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Envelope;
 using UnityEngine;
 using Xunit;
@@ -144,7 +143,7 @@ public class AdviserTests
 		var list = view.AddComponent<AdviserScrollView>();
 		var prefab = new GameObject("Item", typeof(RectTransform));
 		((RectTransform)prefab.transform).sizeDelta = new Vector2(600, 100);
-		typeof(LazyScrollView<Adviser>).GetField("_itemPrefab", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(list, prefab);
+		Scenes.Set(list, "_itemPrefab", prefab);
 		list.Load((a, id) => { }, advisers);
 		Assert.Equal("CLEANING=0 SAVING=2 BEAUTY=3", string.Join(" ", list.GetFirstAppearTable().Select(kv => kv.Key + "=" + kv.Value)));
 		Assert.Equal("CLEANING=1 SAVING=1", string.Join(" ", list.GetUnreadTable().Select(kv => kv.Key + "=" + kv.Value)));
@@ -161,9 +160,9 @@ public class AdviserTests
 		var baba = new GameObject("BabaFace");
 		error.SetActive(false);
 		var reward = listener.AddComponent<AdviserRewardAdManager>();
-		typeof(AdviserRewardAdManager).GetField("_BlockingBackground", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(reward, blocking);
-		typeof(AdviserRewardAdManager).GetField("errorModal", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(reward, error);
-		typeof(AdviserBabaManager).GetField("babaContainer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(listener.AddComponent<AdviserBabaManager>(), baba);
+		Scenes.Set(reward, "_BlockingBackground", blocking);
+		Scenes.Set(reward, "errorModal", error);
+		Scenes.Set(listener.AddComponent<AdviserBabaManager>(), "babaContainer", baba);
 		reward.SoundManager = sound;
 		reward.Prepare();
 		Assert.False(GlobalConditions.LastRewardedAt > DateTime.MinValue);

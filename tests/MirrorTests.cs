@@ -112,7 +112,7 @@ public class MirrorTests
 		var button = new GameObject("Mail", typeof(Button)).GetComponent<Button>();
 		button.transform.SetParent(container.transform);
 		var share = container.AddComponent<PostSNS>();
-		typeof(PostSNS).GetField("container", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(share, container);
+		Scenes.Set(share, "container", container);
 		var output = new StringWriter();
 		var console = System.Console.Out;
 		System.Console.SetOut(output);

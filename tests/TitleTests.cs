@@ -121,8 +121,8 @@ public class TitleTests
 			right.anchoredPosition = new Vector2(220, 0);
 			left.sizeDelta = right.sizeDelta = new Vector2(100, 100);
 			var camera = new GameObject("Main Camera", typeof(Camera), typeof(RepositionByAspect)).GetComponent<RepositionByAspect>();
-			typeof(RepositionByAspect).GetField("backgrounds", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(camera, new[] { background });
-			typeof(RepositionByAspect).GetField("rects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(camera, new[] { left, right });
+			Scenes.Set(camera, "backgrounds", new[] { background });
+			Scenes.Set(camera, "rects", new[] { left, right });
 			Host.Frame();
 			Assert.Equal(!moved, background.preserveAspect);
 			Assert.Equal(moved ? new Vector2(0, 0.5f) : new Vector2(0.5f, 0.5f), left.anchorMin);
