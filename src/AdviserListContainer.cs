@@ -32,7 +32,7 @@ public class AdviserListContainer : MonoBehaviour
 
     private bool shouldDisplayVideoAd;
 
-    void Start ()
+    void Awake ()
     {
         // Six is only the initial capacity. More groups still fit.
         this.buttonCallbacks = new Dictionary<Adviser.Groups, UnityEngine.Events.UnityAction>(6);

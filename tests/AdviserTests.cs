@@ -64,10 +64,10 @@ public class AdviserTests
 		var prefs = Prefs(0, advisers, Status.READ, null, ", \"envelope::adviser::2::status\": 1, \"envelope::unreadAdvisers\": 1");
 		var output = Lists(prefs, "show; tap BEAUTY; wait 1; show");
 		Assert.Contains("    CLEANING\n    SAVING\n      Badge\n    BEAUTY\n    COOKING\n    STORAGE\n    EVENTS (disabled)\n  AdviserTabBadge\n", output);
-		var rows = output.After("AdviserScrollView").Before("AdviserLetterManager");
+		var rows = output.After("AdviserScrollView").Before("AdviserTab");
 		Assert.Equal(7, rows.Split("AdviserItem(Clone)").Length - 1);
 		Assert.StartsWith("\n    Content\n      AdviserItem(Clone)\n        Icon sprite icon_CLEANING\n        Text \"重曹で油汚れ\"\n      AdviserItem(Clone)\n        Icon sprite icon_CLEANING\n        Text \"窓ふきは曇りの日に\"", rows);
-		var scrolled = output.After("AdviserLetterManager").After("AdviserScrollView");
+		var scrolled = output.After("AdviserScrollView").After("AdviserScrollView");
 		Assert.DoesNotContain("重曹で油汚れ", scrolled);
 		Assert.Contains("立てて収納", scrolled);
 	}
@@ -95,7 +95,7 @@ public class AdviserTests
 		Assert.Contains("  LetterDetail\n    ScrollView\n      Content\n        LetterImage sprite tegami01\n", output);
 		Assert.Contains("LetterList\n  LetterScrollView\n    Content\n      LetterItem(Clone)\n        Icon", output);
 		var last = output.Substring(0, output.LastIndexOf("scene: Title"));
-		Assert.StartsWith("SoundManager\nAdviserList", last.Substring(last.LastIndexOf("SoundManager")));
+		Assert.StartsWith("SoundManager\nAdviserLetterManager\nAdviserList", last.Substring(last.LastIndexOf("SoundManager")));
 		Assert.Contains("scene: Title", output);
 		Assert.Equal(0, (int)Game.Read(prefs)["envelope::unreadLetters"]);
 	}
