@@ -91,11 +91,11 @@ public class EnvelopeManager : MonoBehaviour
 			}
 		}
 
-		if (!GlobalConditions.IsAllAdvisersAreRevealed) {
+		if (!GlobalConditions.IsAllLettersAreRevealed) {
 			try {
 				UnsealLetter ();
 			} catch (System.InvalidOperationException) {
-				GlobalConditions.IsAllLettersAreRevealed = true;
+				GlobalConditions.IsAllLettersAreRevealed = !letters.Any( e => e.Status == Envelope.Status.LOCKED );
 			}
 		}
 

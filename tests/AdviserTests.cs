@@ -36,25 +36,27 @@ public class AdviserTests
 		Assert.Equal(1, (int)Game.Read(prefs)["envelope::adviser::2::status"]);
 	}
 
-	[Theory]
-	[InlineData(2, true)]
-	[InlineData(1, false)]
-	public void ALetterUnlocksOnceItsPriceInAdvisersIsRevealed(int revealed, bool unlocks)
+	[Fact]
+	public void ALetterUnlocksOnceItsPriceInAdvisersIsRevealed()
 	{
-		var prefs = Prefs(1, Enumerable.Range(1, revealed).ToArray(), Status.READ, new[] { 1 });
+		var prefs = Prefs(1, new[] { 1 }, Status.READ, new[] { 1 });
 		Lists(prefs, "show");
-		Assert.Equal(unlocks, Game.Read(prefs).ContainsKey("envelope::letter::2::status"));
+		Assert.False(Game.Read(prefs).ContainsKey("envelope::letter::2::status"));
+
+		File.WriteAllText(prefs, File.ReadAllText(prefs).Replace(Game.Date(0).Substring(0, 10), Game.Date(-1).Substring(0, 10)));
+		Lists(prefs, "show");
+		Assert.Equal(1, (int)Game.Read(prefs)["envelope::letter::2::status"]);
 	}
 
 	[Fact]
-	public void NothingMoreIsRevealedAfterTheLastAdviser()
+	public void LettersStillUnlockAfterTheLastAdviser()
 	{
 		var prefs = Prefs(1, Enumerable.Range(1, 12).ToArray(), Status.READ);
 		Lists(prefs, "show");
 		var after = Game.Read(prefs);
 		Assert.Equal(1, (int)after["envelope::isAllAdvisersAreRevealed"]);
 		Assert.Equal(12, (int)after["envelope::revealedAdvisers"]);
-		Assert.False(after.ContainsKey("envelope::letter::1::status"));
+		Assert.Equal(1, (int)after["envelope::letter::1::status"]);
 	}
 
 	[Fact]
