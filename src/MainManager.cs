@@ -135,6 +135,7 @@ public class MainManager : MonoBehaviour, IEnvelopeHandler {
 
 	//広告から開く
 	public void OnClickRewardYes() {
+		_webcamController.exit();
 		// The next scene reads this flag through GlobalObject, so the key string must match on
 		// both sides.
 		GlobalObject.Instance.Set("AdviserLetterManager::ShouldUnsealAdviserByAd", true);

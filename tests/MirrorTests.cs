@@ -92,6 +92,20 @@ public class MirrorTests
 	}
 
 	[Fact]
+	public void TakingTheVideoReleasesTheCameraBeforeTheListOpens()
+	{
+		Host.Reset();
+		new GameObject("SoundManager").AddComponent<SoundManager>();
+		Host.SceneBuilder = Scenes.Build;
+		Host.LoadScene("Main");
+		Host.Frame();
+		var camera = (WebCamTexture)GameObject.Find("Webcam").GetComponent<Renderer>().material.mainTexture;
+		Assert.True(camera.isPlaying);
+		((MainManager)Object.FindObjectOfType(typeof(MainManager))).OnClickRewardYes();
+		Assert.False(camera.isPlaying);
+	}
+
+	[Fact]
 	public void ShareSendsTheScreenshotToEachService()
 	{
 		var output = Mirror(null, "tap TutorialCloseButton; tap Twitter; tap Facebook; tap Line; show");
