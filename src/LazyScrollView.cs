@@ -184,6 +184,8 @@ public abstract class LazyScrollView<E> : MonoBehaviour
   {
     // The order is fixed when the array is taken. Later changes to the source are not seen.
     objectPacks = packs.ToArray();
+    // The rows are placed again from the first one, as the old cursor may lie past a shorter list.
+    itemCursor = 0;
     ResizeContentView();
   }
 
