@@ -44,8 +44,10 @@ public class AdviserDebugCanvas : MonoBehaviour
          // Only UNLOCKED entries become READ. LOCKED ones stay as they are.
          foreach (Adviser a in envMan.GetAdvisers().Where(e => e.Status == Status.UNLOCKED))
             a.Status = Status.READ;
+        GlobalConditions.UnreadAdvisers = 0;
         foreach  (Letter a in envMan.GetLetters().Where(e => e.Status == Status.UNLOCKED))
             a.Status = Status.READ;
+        GlobalConditions.UnreadLetters = 0;
         RefreshList();
     }
 

@@ -166,7 +166,8 @@ public abstract class LazyScrollView<E> : MonoBehaviour
     float absol = Mathf.Abs(offset);
     float bunshi = busho - absol;
 
-    float nnp = bunshi / busho;
+    // With nothing to scroll, the target is the top.
+    float nnp = busho > 0 ? bunshi / busho : 1f;
 
     InitializeSmoothScrolling(nnp);
   }
@@ -391,7 +392,7 @@ public abstract class LazyScrollView<E> : MonoBehaviour
     }
     else if (Mathf.Abs(diff) <= 100) // NOTE: スムーススクロール終了判定強めにしないと、稀に targetNormalizedPosition に近づかないので、上側にスクロールできない不具合が出る
     {
-      ScrollViewScrollRect.verticalNormalizedPosition = targetNormalizedPosition;
+      value = targetNormalizedPosition;
       IsSmoothScrolling = false;
     }
 

@@ -57,8 +57,9 @@ public class MainBabaManager : MonoBehaviour
     /// <param name="cb">ババァに触れた時の動作設定</param>
     public void Initialize(BabaMode mode, UnityAction cb)
     {
-        // Calling again starts a new DisplayBaba without stopping a running one, so timers can
-        // overlap.
+        // Calling again stops a running display or hide timer, so only the newest one shows the popup.
+        StopCoroutine("DisplayBaba");
+        StopCoroutine("HideBaba");
         this.mode = mode;
         this.cb = cb;
 

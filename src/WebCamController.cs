@@ -33,8 +33,8 @@ public class WebCamController : MonoBehaviour {
 	private Renderer objectRenderer;
 
 	/// <summary>
-	/// Toggles freeze. Each freeze creates a Texture2D that the next unfreeze destroys, so the two
-	/// calls must alternate.
+	/// Toggles freeze. Each freeze creates a Texture2D that the next unfreeze or exit destroys, so
+	/// the two calls must alternate.
 	/// </summary>
 	public void pause() {
 		if (isPausing) {
@@ -78,7 +78,8 @@ public class WebCamController : MonoBehaviour {
 
 	public void exit() {
 		// The material reference is cleared before the texture is stopped and destroyed, so the
-		// renderer never holds a destroyed texture.
+		// renderer never holds a destroyed texture. A frozen copy is destroyed too.
+		if (isPausing) Destroy(objectRenderer.material.mainTexture);
 		objectRenderer.material.mainTexture = null;
 		webcamTexture.Stop();
 		Destroy(webcamTexture);

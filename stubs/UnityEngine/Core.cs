@@ -166,10 +166,14 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine(string methodName)
 		{
-			return StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName, 0).Invoke(this, null));
+			var co = StartCoroutine((IEnumerator)Engine.Method(GetType(), methodName, 0).Invoke(this, null));
+			co.methodName = methodName;
+			return co;
 		}
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
+		/// <summary> Stops the coroutines of this behaviour that StartCoroutine started by that name. </summary>
+		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
 	}
 
 	public class ScriptableObject : Object
@@ -187,6 +191,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
+		internal string methodName;
 		internal object wait;
 		internal float resumeAt;
 		internal int steppedAt;
@@ -307,6 +312,11 @@ namespace UnityEngine
 			Step(co);
 			if (!co.done) coroutines.Add(co);
 			return co;
+		}
+
+		internal static void StopCoroutines(MonoBehaviour owner, string methodName)
+		{
+			foreach (var co in coroutines.Where(c => c.owner == owner && c.methodName == methodName)) co.done = true;
 		}
 
 		static void Step(Coroutine co)
