@@ -108,6 +108,8 @@ public class EnvelopeManager : MonoBehaviour
 		target.Status = Envelope.Status.UNLOCKED;
 		GlobalConditions.RevealedAdvisers += 1;
 		GlobalConditions.UnreadAdvisers += 1;
+		// Set with the last reveal, so no reward is offered for an adviser that is not there.
+		GlobalConditions.IsAllAdvisersAreRevealed = !advisers.Any( a => a.Status == Envelope.Status.LOCKED );
 		return target.Id;
 	}
 

@@ -114,6 +114,14 @@ public class AdviserTests
 		Assert.DoesNotContain("BabaFace", output.After("watched to its end"));
 		Assert.True(Game.Read(prefs).ContainsKey("adviserads::lastrewardedat"));
 		Assert.DoesNotContain("BabaFace", Lists(prefs, "wait 4; show"));
+
+		var last = Prefs(1, Enumerable.Range(1, 11).ToArray(), Status.READ);
+		Lists(last, "show");
+		var read = Game.Read(last);
+		read["envelope::adviser::12::status"] = (int)Status.READ;
+		read["envelope::unreadAdvisers"] = 0;
+		File.WriteAllText(last, read.ToString());
+		Assert.DoesNotContain("BabaFace", Lists(last, "wait 4; show"));
 	}
 
 	[Fact]
