@@ -15,19 +15,19 @@ public class MainBabaManager : MonoBehaviour
     /// <summary>
     /// Delay in seconds before the popup appears after Initialize.
     /// </summary>
-    [SerializeField, Range(0, 3.4028235E+38f)]
+    [SerializeField, Range(0, float.MaxValue)]
 	float _babaAdvertDisplayTime;
 
     /// <summary>
     /// A value of zero or less keeps the popup on screen until something else hides it.
     /// </summary>
-    [SerializeField, Range(-1, 3.4028235E+38f)]
+    [SerializeField, Range(-1, float.MaxValue)]
 	float _babaAdvertHideTime;
 
-    [SerializeField, Range(0, 3.4028235E+38f)]
+    [SerializeField, Range(0, float.MaxValue)]
 	float _babaUnreadDisplayTime;
 
-    [SerializeField, Range(-1, 3.4028235E+38f)]
+    [SerializeField, Range(-1, float.MaxValue)]
 	float _babaUnreadHideTime;
 
 	[SerializeField]

@@ -136,9 +136,7 @@ public class MainManager : MonoBehaviour, IEnvelopeHandler {
 	//広告から開く
 	public void OnClickRewardYes() {
 		_webcamController.exit();
-		// The next scene reads this flag through GlobalObject, so the key string must match on
-		// both sides.
-		GlobalObject.Instance.Set("AdviserLetterManager::ShouldUnsealAdviserByAd", true);
+		GlobalObject.Instance.Set(AdviserLetterManager.KEY_UNSEAL_BY_AD, true);
 		soundManager.PlaySE(SoundManager.SE.BUTTON_OK);
 		SceneManager.LoadScene("AdviserLetter");
 	}

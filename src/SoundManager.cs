@@ -32,10 +32,7 @@ public class SoundManager : MonoBehaviour
   public AudioClip[] SE_Tbl = new AudioClip[1];
 
   AudioSource sourceBGM;
-  /// <summary>
-  /// The length must equal SE_MAX.
-  /// </summary>
-  AudioSource[] sourceSE = new AudioSource[8];
+  AudioSource[] sourceSE = new AudioSource[SE_MAX];
 
   int nowSE_Index;
   const int SE_MAX = 8;

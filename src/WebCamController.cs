@@ -91,13 +91,13 @@ public class WebCamController : MonoBehaviour {
 	/// </summary>
 	public void brighten() {
 		if (brightnessLevel < MAX_BRIGHTNESS) { brightnessLevel += DIFF_BRIGHTNESS; }
-		Brightness.setBrightness(brightnessLevel / (float)20);
+		Brightness.setBrightness(brightnessLevel / (float)MAX_BRIGHTNESS);
 		Debug.Log("brightnessLevel: " + brightnessLevel);
 	}
 
 	public void darken() {
 		if (brightnessLevel > MIN_BRIGHTNESS) { brightnessLevel -= DIFF_BRIGHTNESS; }
-		Brightness.setBrightness(brightnessLevel / (float)20);
+		Brightness.setBrightness(brightnessLevel / (float)MAX_BRIGHTNESS);
 		Debug.Log("brightnessLevel: " + brightnessLevel);
 	}
 
@@ -108,14 +108,14 @@ public class WebCamController : MonoBehaviour {
 		InitializeWebcam();
 		// The original brightness is read before it is overridden on the next line.
 		initialBrightness = Brightness.getBrightness();
-		Brightness.setBrightness(brightnessLevel / (float)20);
+		Brightness.setBrightness(brightnessLevel / (float)MAX_BRIGHTNESS);
 		StartCoroutine("InitializeScreenButton");
 	}
 
 	private void InitializeWebcam() {
 		// Each requested side is capped at 640; the device may still pick a different resolution.
-		int width = Mathf.CeilToInt(Mathf.Clamp(Screen.width, 0, 640));
-		int height = Mathf.CeilToInt(Mathf.Clamp(Screen.height, 0, 640));
+		int width = Mathf.Clamp(Screen.width, 0, RESOLUTION_LIMIT);
+		int height = Mathf.Clamp(Screen.height, 0, RESOLUTION_LIMIT);
 
 		// First() throws when the device has no front-facing camera.
 		webcamTexture = new WebCamTexture(
