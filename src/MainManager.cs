@@ -49,7 +49,7 @@ public class MainManager : MonoBehaviour, IEnvelopeHandler {
 	private void StretchAdBackground() {
 		int height = AdmobAdapter.GetHeight();
 		Vector2 size = adBannerBackground.sizeDelta;
-		size.y = (float)height / (float)Screen.height * REFERENCE_HEIGHT;
+		size.y = (float)height / Screen.height * REFERENCE_HEIGHT;
 		adBannerBackground.sizeDelta = size;
 
 		RectOffset offset = _webcamController.webcamOffset;
@@ -58,7 +58,7 @@ public class MainManager : MonoBehaviour, IEnvelopeHandler {
 
 		// Half the height, so a background pivoted at its centre ends flush with the bottom edge.
 		Vector2 pos = adBannerBackground.anchoredPosition;
-		pos.y = (float)height / (float)Screen.height * REFERENCE_HEIGHT / 2f;
+		pos.y = (float)height / Screen.height * REFERENCE_HEIGHT / 2f;
 		adBannerBackground.anchoredPosition = pos;
 	}
 

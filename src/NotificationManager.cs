@@ -73,7 +73,7 @@ public class NotificationManager : MonoBehaviour
   {
     // The int Range excludes its maximum, so the index is 0..Length-1. At least one message is
     // needed.
-    int i = Mathf.CeilToInt(UnityEngine.Random.Range(0, NotificationMessages.Length));
+    int i = UnityEngine.Random.Range(0, NotificationMessages.Length);
     return NotificationMessages[i];
   }
 

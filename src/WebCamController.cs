@@ -181,7 +181,7 @@ public class WebCamController : MonoBehaviour {
 		// Integer division: a difference of 61 gives 30. This centres the image in the space left
 		// between the offsets.
 		int diff = (webcamOffset.bottom - webcamOffset.top) / 2;
-		float moveToY = (float) diff / referenceHeight * mainHeight;
+		float moveToY = diff / referenceHeight * mainHeight;
 
 		Vector3 position = transform.localPosition;
 		position.y = moveToY;

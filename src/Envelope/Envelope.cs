@@ -31,7 +31,7 @@ namespace Envelope
 				if (status == Status.INVALID) {
 					var key = GetStatusKey();
 					var n = PlayerPrefs.GetInt(key, 0);
-					status = (Status)Enum.ToObject (typeof(Status), n);
+					status = (Status)n;
 				}
 				return status;
 			}
@@ -95,7 +95,7 @@ namespace Envelope
 
 		public Groups Group
 		{
-			get { return (Groups)Enum.ToObject(typeof(Groups), group); }
+			get { return (Groups)group; }
 		}
 	}
 
