@@ -96,8 +96,7 @@ public class AdviserListContainer : MonoBehaviour
         this.adviserDetailCanvas.SetActive(true);
 
         // Only an UNLOCKED adviser counts. Once it is READ, UnreadAdvisers drops just once for it.
-        bool isUnreadAdviser = adviser.Status == Status.UNLOCKED;
-        if(isUnreadAdviser)
+        if(adviser.Status == Status.UNLOCKED)
         {
             adviser.Status = Status.READ;
             GlobalConditions.UnreadAdvisers--;

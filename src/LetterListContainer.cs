@@ -48,8 +48,7 @@ public class LetterListContainer : MonoBehaviour
     private void OpenLetter(Envelope.Letter letter, int id)
     {
         var sr = detailCanvas.transform.Find("ScrollView").GetComponent<ScrollRect>();
-        var letterImage = letter.Image;
-        this.AssignLetter(sr, letterImage);
+        this.AssignLetter(sr, letter.Image);
 
         detailCanvas.SetActive(true);
 

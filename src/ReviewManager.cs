@@ -57,8 +57,7 @@ public class ReviewManager : MonoBehaviour {
 	}
 
 	public void OnClickYes() {
-		string url = GameDef.Instance.STORE_URL;
-		Application.OpenURL(url);
+		Application.OpenURL(GameDef.Instance.STORE_URL);
 		IsBlocked = true;
 		CloseModal();
 	}

@@ -34,14 +34,12 @@ public class Settings : MonoBehaviour {
 	}
 
 	public void OnClickBGM() {
-		bool isBgmEnabled = bgmButton.isOn;
-		GlobalConditions.BgmEnabled = isBgmEnabled;
+		GlobalConditions.BgmEnabled = bgmButton.isOn;
 		soundManager.PlaySE(SoundManager.SE.BUTTON_OK);
 	}
 
 	public void OnClickSE() {
-		bool isSeEnabled = seButton.isOn;
-		GlobalConditions.SeEnabled = isSeEnabled;
+		GlobalConditions.SeEnabled = seButton.isOn;
 		soundManager.PlaySE(SoundManager.SE.BUTTON_OK);
 	}
 

@@ -49,8 +49,7 @@ public class TitleManager : MonoBehaviour {
 
 	public void OnClickPromotion() {
 		soundManager.PlaySE(SoundManager.SE.BUTTON_OK);
-		string url = GameDef.Instance.ANOTHER_STORE_URL;
-		Application.OpenURL(url);
+		Application.OpenURL(GameDef.Instance.ANOTHER_STORE_URL);
 	}
 
 	public void OnClickSettings() {
