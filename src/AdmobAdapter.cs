@@ -36,10 +36,10 @@ public class AdmobAdapter : MonoBehaviour {
     public static int GetHeight() {
         // Android only: asks the Java AdSize.BANNER for its pixel height on the current activity's
         // screen, independent of whether a banner is loaded.
-        using (AndroidJavaClass Player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-        using (AndroidJavaObject ajo = Player.GetStatic<AndroidJavaObject>("currentActivity"))
+        using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity"))
         using (AndroidJavaClass adsize = new AndroidJavaClass("com.google.android.gms.ads.AdSize"))
         using (AndroidJavaObject banner = adsize.GetStatic<AndroidJavaObject>("BANNER"))
-        return banner.Call<int>("getHeightInPixels", ajo);
+        return banner.Call<int>("getHeightInPixels", activity);
     }
 }

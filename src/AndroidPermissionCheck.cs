@@ -10,15 +10,15 @@ public class AndroidPermissionCheck : MonoBehaviour {
 	public static bool CheckPermission(string permissionName) {
 		bool permitted;
 		// using disposes the JNI class reference after each call.
-		using (var unity = new AndroidJavaClass(CLASSNAME)) {
-			permitted = unity.CallStatic<bool>("hasPermission", permissionName);
+		using (var permission = new AndroidJavaClass(CLASSNAME)) {
+			permitted = permission.CallStatic<bool>("hasPermission", permissionName);
 		}
 		return permitted;
 	}
 
 	public static void RequestPermission(string permissionName) {
-		using (var unity = new AndroidJavaClass(CLASSNAME)) {
-			unity.CallStatic("requestPermission", permissionName);
+		using (var permission = new AndroidJavaClass(CLASSNAME)) {
+			permission.CallStatic("requestPermission", permissionName);
 		}
 	}
 }

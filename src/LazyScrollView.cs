@@ -158,18 +158,18 @@ public abstract class LazyScrollView<E> : MonoBehaviour
   /// <summary> 指定したidの位置へスクロールする </summary>
   public void ScrollTo(int id)
   {
-    // Example: content 2000, window 500 gives busho 1500. For id 5 with rows of 100, absol is 500,
-    // bunshi is 1000 and nnp is 0.667, where 1 is the top.
-    float busho = ContentHeight - WindowHeight;
+    // Example: content 2000, window 500 gives scrollableHeight 1500. For id 5 with rows of 100,
+    // distance is 500, remaining is 1000 and normalizedPosition is 0.667, where 1 is the top.
+    float scrollableHeight = ContentHeight - WindowHeight;
 
     float offset = GetItemYPosition(id) - GetItemYPosition(0);
-    float absol = Mathf.Abs(offset);
-    float bunshi = busho - absol;
+    float distance = Mathf.Abs(offset);
+    float remaining = scrollableHeight - distance;
 
     // With nothing to scroll, the target is the top.
-    float nnp = busho > 0 ? bunshi / busho : 1f;
+    float normalizedPosition = scrollableHeight > 0 ? remaining / scrollableHeight : 1f;
 
-    InitializeSmoothScrolling(nnp);
+    InitializeSmoothScrolling(normalizedPosition);
   }
 
   /// <summary> Redraw ScrollView contents </summary>
